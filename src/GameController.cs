@@ -1172,11 +1172,13 @@ public class GameController : MonoBehaviour
     }
     public void PauseHomeButton()
     {
+        Time.timeScale = 1f;
         StaticVariables.ReStarted = true;
         SceneManager.LoadScene("MainMenu");
     }
     public void PauseRestartButton()
     {
+        Time.timeScale = 1f;
         StaticVariables.ReStarted = true;
         SceneManager.LoadScene("GamePlayNew");
     }
