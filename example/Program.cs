@@ -29,7 +29,7 @@ public static class Program
             string Name = Words.Length > 1 ? Words[1] : "";
             FieldInfo Field = typeof(StaticVariables).GetField(Name);
             MethodInfo Button = typeof(GameController).GetMethod(Name, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
-            GameObject Object = typeof(GameController).GetField(Name)?.GetValue(Game) as GameObject;
+            GameObject Switched = typeof(GameController).GetField(Name)?.GetValue(Game) as GameObject;
             if (Words[0] == "press" && Button != null)
             {
                 SceneManager.LoadedScene = null;
@@ -52,9 +52,9 @@ public static class Program
             {
                 Field.SetValue(null, Convert.ChangeType(Words[2], Field.FieldType, CultureInfo.InvariantCulture));
             }
-            else if (Words[0] == "active" && Object != null && Words.Length > 2)
+            else if (Words[0] == "active" && Switched != null && Words.Length > 2)
             {
-                Object.SetActive(bool.Parse(Words[2]));
+                Switched.SetActive(bool.Parse(Words[2]));
             }
             else if (Words[0] == "enter")
             {

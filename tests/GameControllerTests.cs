@@ -341,11 +341,15 @@ public class GameControllerTests
         Game.Player.SendMessage("OnTriggerEnter", Game.CurrentLevelProp.transform.GetChild(0).GetComponent<Collider>());
         Engine.Frame(0.05f);
         Game.AnimationSkipButtonPressed();
-        Engine.Run(1.6f);
+        Engine.Run(1.4f);
+        Assert.Equal(1f, Game.Fade.GetComponent<UnityEngine.UI.Image>().color.a);
+        Assert.True(Game.CurrentLevelStartAnimation.activeSelf);
+        Engine.Run(0.2f);
         Assert.False(StaticVariables.AnimationON);
         Assert.False(Game.CurrentLevelStartAnimation.activeSelf);
         Assert.True(Game.ObjectivePanel.activeSelf);
-        Assert.True(Game.Fade.GetComponent<UnityEngine.UI.Image>().color.a > 0.5f);
+        Engine.Run(1.1f);
+        Assert.Equal(0f, Game.Fade.GetComponent<UnityEngine.UI.Image>().color.a);
     }
 
     [Fact]
