@@ -20,6 +20,13 @@ public static class GamePlayNewScene
         Engine.Frame(0.05f);
         return Game;
     }
+    /// <summary>
+    /// The engine's trigger message, as the player walks into the current level's animation trigger.
+    /// </summary>
+    public static void Enter(GameController Game)
+    {
+        Game.Player.SendMessage("OnTriggerEnter", Game.CurrentLevelProp.transform.GetChild(0).GetComponent<Collider>());
+    }
     static GameController Build()
     {
         GameController Game = new GameObject("GameController").AddComponent<GameController>();

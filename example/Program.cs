@@ -58,8 +58,7 @@ public static class Program
             }
             else if (Words[0] == "enter")
             {
-                // The engine's trigger message, as the player walks into the level's animation trigger.
-                Game.Player.SendMessage("OnTriggerEnter", Game.CurrentLevelProp.transform.GetChild(0).GetComponent<Collider>());
+                GamePlayNewScene.Enter(Game);
             }
             else if (Words[0] == "show")
             {

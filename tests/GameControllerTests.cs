@@ -178,14 +178,14 @@ public class GameControllerTests
         Assert.True(TimeLeft < Before);
 
         SwitchToFPS();
-        GameObject[] Hud = { Game.TimerSniperFPS, Game.KillCounter, Game.HealthPanel, Game.AmmoPanel, Game.TimePanelFPS, Game.CashPanelFPS };
-        Assert.All(Hud.Concat(Game.FPSButtons), o => Assert.True(o.activeSelf));
+        GameObject[] Hud = new[] { Game.TimerSniperFPS, Game.KillCounter, Game.HealthPanel, Game.AmmoPanel, Game.TimePanelFPS, Game.CashPanelFPS }.Concat(Game.FPSButtons).ToArray();
+        Assert.All(Hud, o => Assert.True(o.activeSelf));
         Game.PauseButtonPressedFPS();
         Engine.Frame(0.05f);
-        Assert.All(Hud.Concat(Game.FPSButtons), o => Assert.False(o.activeSelf));
+        Assert.All(Hud, o => Assert.False(o.activeSelf));
         Game.ResumeButtonPressedFPS();
         Engine.Frame(0.05f);
-        Assert.All(Hud.Concat(Game.FPSButtons), o => Assert.True(o.activeSelf));
+        Assert.All(Hud, o => Assert.True(o.activeSelf));
 
         // A wait stands still too: the completion that the last guard starts does not come.
         StaticVariables.KilledEnemyGuards = StaticVariables.TotalEnemyGuards;
@@ -320,7 +320,7 @@ public class GameControllerTests
         Load(3);
         Play();
         GameObject Trigger = Game.CurrentLevelProp.transform.GetChild(0).gameObject;
-        Game.Player.SendMessage("OnTriggerEnter", Trigger.GetComponent<Collider>());
+        GamePlayNewScene.Enter(Game);
         Engine.Frame(0.05f);
         Assert.True(StaticVariables.AnimationON);
         Assert.True(Game.CurrentLevelStartAnimation.activeSelf);
@@ -338,7 +338,7 @@ public class GameControllerTests
         Game = GamePlayNewScene.Load();
         Assert.Same(Game, GameController.Instance);
         Play();
-        Game.Player.SendMessage("OnTriggerEnter", Game.CurrentLevelProp.transform.GetChild(0).GetComponent<Collider>());
+        GamePlayNewScene.Enter(Game);
         Engine.Frame(0.05f);
         Game.AnimationSkipButtonPressed();
         Engine.Run(1.4f);
