@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour
         // StopAllCoroutines only stops coroutines started on this component, and that includes any
         // fail or complete sequence still waiting.
         StopAllCoroutines();
-        StopCoroutine(Player.GetComponent<CharacterTrigger>().AnimationCoRoutine());
+        Player.GetComponent<CharacterTrigger>().StopAllCoroutines();
         StartCoroutine(AnimationSkipCoRoutine());
     }
     IEnumerator AnimationSkipCoRoutine()
@@ -1100,7 +1100,7 @@ public class GameController : MonoBehaviour
         // Acts only while driving. Sets yaw to -180 and roll to 0.
         if (PlayerCar.activeInHierarchy)
         {
-            PlayerCar.transform.rotation = Quaternion.Euler(PlayerCar.transform.rotation.x, -180, 0);
+            PlayerCar.transform.rotation = Quaternion.Euler(PlayerCar.transform.rotation.eulerAngles.x, -180, 0);
         }
     }
     public void MissionBriefPanelOkButton()

@@ -147,10 +147,6 @@ namespace UnityEngine
                 }
             }
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            routines.RemoveAll(r => r.Steps == routine);
-        }
         public void StopAllCoroutines()
         {
             routines.Clear();
@@ -217,6 +213,17 @@ namespace UnityEngine
             double cz = Math.Cos(z * half), sz = Math.Sin(z * half);
             return new Quaternion((float)(cy * sx * cz + sy * cx * sz), (float)(sy * cx * cz - cy * sx * sz),
                 (float)(cy * cx * sz - sy * sx * cz), (float)(cy * cx * cz + sy * sx * sz));
+        }
+        // The angles that Euler turns back into this rotation.
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double degrees = 180 / Math.PI;
+                return new Vector3((float)(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1)) * degrees),
+                    (float)(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)) * degrees),
+                    (float)(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)) * degrees));
+            }
         }
     }
 
