@@ -129,7 +129,6 @@ public class GameController : MonoBehaviour
 
     static private GameController instance;
 
-    private bool ForOnce=false;
     private bool ForOnceOnly;
 
     public GameObject[] FPSGUIObjects;
@@ -759,12 +758,7 @@ public class GameController : MonoBehaviour
     {
 
         float minutes = seconds % 60;
-        float fraction = (minutes * 1000);
-        fraction = (fraction % 100);
         int IfYouNeedMili = (int)seconds / 60;
-        int hours = IfYouNeedMili / 60;
-        string timeText = " ";
-        timeText = ":";
         return ToDualDigit(IfYouNeedMili)+":" + ToDualDigit((int)minutes);
     }
     /// <summary>
@@ -776,12 +770,7 @@ public class GameController : MonoBehaviour
         //Check of one digit to show proper timing intervals
         
         float minutes = seconds % 60;
-        float fraction = (minutes * 1000);
-        fraction = (fraction % 100);
         int IfYouNeedMili = (int)seconds / 60;
-        int hours = IfYouNeedMili / 60;
-        string timeText = " ";
-        timeText = ":";
         if ((!ToDualDigit((int)minutes).Equals("00")))
         {
             return ToDualDigit(IfYouNeedMili) + "Min, " + ToDualDigit((int)minutes) + "Sec";
