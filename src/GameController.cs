@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour
 
        
 
-        HealthBar.GetComponent<Image>().fillAmount = StaticVariables.PlayerHealth / 100;
+        HealthBar.fillAmount = StaticVariables.PlayerHealth / 100;
         HealthText.text = StaticVariables.PlayerHealth.ToString();
         AmmoText.text = StaticVariables.AmmoText;
 
@@ -371,9 +371,9 @@ public class GameController : MonoBehaviour
 
             for (int i = 0; i < CurrentLevelEnemies.transform.childCount; i++)
             {
-                Dummy[i] = (CurrentLevelEnemies.GetComponent<Transform>().GetChild(i)).gameObject;
+                Dummy[i] = CurrentLevelEnemies.transform.GetChild(i).gameObject;
             }
-            for (int i = 0; i < CurrentLevelEnemies.GetComponent<Transform>().childCount; i++)
+            for (int i = 0; i < CurrentLevelEnemies.transform.childCount; i++)
             {
 
                 Dummy[i].GetComponent<AI>().walkOnPatrol = false;
@@ -403,7 +403,7 @@ public class GameController : MonoBehaviour
     public void ParkingCounterIncrement()
     {
         StaticVariables.ParkingCounter++;
-        L5ConvoyVehicles[9].gameObject.tag = "Untagged";
+        L5ConvoyVehicles[9].tag = "Untagged";
         DirectionArrow.SetActive(true);
     }
     /// <summary>
@@ -1035,11 +1035,11 @@ public class GameController : MonoBehaviour
     public void ActivatePlayerCars()
     {
 
-        PlayerCar.transform.position = CarPositions[StaticVariables.levelId - 1].gameObject.transform.position;
-        PlayerCar.transform.rotation = CarPositions[StaticVariables.levelId - 1].gameObject.transform.rotation;
+        PlayerCar.transform.position = CarPositions[StaticVariables.levelId - 1].transform.position;
+        PlayerCar.transform.rotation = CarPositions[StaticVariables.levelId - 1].transform.rotation;
 
-        PlayerCarMesh.transform.position = CarPositions[StaticVariables.levelId - 1].gameObject.transform.position;
-        PlayerCarMesh.transform.rotation = CarPositions[StaticVariables.levelId - 1].gameObject.transform.rotation;
+        PlayerCarMesh.transform.position = CarPositions[StaticVariables.levelId - 1].transform.position;
+        PlayerCarMesh.transform.rotation = CarPositions[StaticVariables.levelId - 1].transform.rotation;
         
             PlayerCarMesh.SetActive(true);
         
@@ -1133,7 +1133,7 @@ public class GameController : MonoBehaviour
                     L5ConvoyVehicles[i].GetComponent<SWS.splineMove>().enabled = true;
 
                 }
-                L5ConvoyVehicles[9].gameObject.tag = "Target";
+                L5ConvoyVehicles[9].tag = "Target";
             }
         }
 

@@ -52,7 +52,6 @@ namespace UnityEngine
             AddComponent<Transform>();
         }
         public Transform transform { get { return (Transform)Components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
