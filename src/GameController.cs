@@ -129,7 +129,7 @@ public class GameController : MonoBehaviour
 
     static private GameController instance;
 
-    private bool ForOnceOnly;
+    private bool EnemiesAlerted;
 
     public GameObject[] FPSGUIObjects;
     public GameObject[] FPSButtons;
@@ -264,9 +264,9 @@ public class GameController : MonoBehaviour
         else
             MainCamera.GetComponent<Camera>().farClipPlane = 400f;
 
-        TimeText.text = ToHourseMinutesSeconds(TargetTime[StaticVariables.levelId - 1]);
-        TimeTextFPS.text = ToHourseMinutesSeconds(TargetTime[StaticVariables.levelId - 1]);
-        TimeTextSniperFPS.text = ToHourseMinutesSeconds(TargetTime[StaticVariables.levelId - 1]);
+        TimeText.text = ToTimerText(TargetTime[StaticVariables.levelId - 1]);
+        TimeTextFPS.text = ToTimerText(TargetTime[StaticVariables.levelId - 1]);
+        TimeTextSniperFPS.text = ToTimerText(TargetTime[StaticVariables.levelId - 1]);
 
 
         // The fail check runs before the success check in the same frame. LevelFailCheck does
@@ -358,25 +358,25 @@ public class GameController : MonoBehaviour
             StaticVariables.LevelFailed = true;
             StaticVariables.AllSquadMembersDied = true;
         }
-        // Level 4 only: the first shot fired makes every enemy stop patrolling. ForOnceOnly is an
+        // Level 4 only: the first shot fired makes every enemy stop patrolling. EnemiesAlerted is an
         // instance field, so this happens once per scene load.
-        if (StaticVariables.ShotFired && StaticVariables.levelId == 4 && !ForOnceOnly)
+        if (StaticVariables.ShotFired && StaticVariables.levelId == 4 && !EnemiesAlerted)
         {
-            ForOnceOnly = true;
+            EnemiesAlerted = true;
             Debug.Log("Inside Alert Condition..");
 
             // The children are copied into an array first, then patrolling is switched off on each
             // copy.
-            GameObject[] Dummy = new GameObject[CurrentLevelEnemies.transform.childCount];
+            GameObject[] Enemies = new GameObject[CurrentLevelEnemies.transform.childCount];
 
             for (int i = 0; i < CurrentLevelEnemies.transform.childCount; i++)
             {
-                Dummy[i] = CurrentLevelEnemies.transform.GetChild(i).gameObject;
+                Enemies[i] = CurrentLevelEnemies.transform.GetChild(i).gameObject;
             }
             for (int i = 0; i < CurrentLevelEnemies.transform.childCount; i++)
             {
 
-                Dummy[i].GetComponent<AI>().walkOnPatrol = false;
+                Enemies[i].GetComponent<AI>().walkOnPatrol = false;
 
             }
         }
@@ -751,15 +751,14 @@ public class GameController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Despite the name, this returns minutes:seconds. IfYouNeedMili holds whole minutes and
-    /// minutes holds the leftover seconds. For example, 125.7 gives "02:05".
+    /// Returns minutes:seconds. For example, 125.7 gives "02:05".
     /// </summary>
-    string ToHourseMinutesSeconds(float seconds)
+    string ToTimerText(float seconds)
     {
 
-        float minutes = seconds % 60;
-        int IfYouNeedMili = (int)seconds / 60;
-        return ToDualDigit(IfYouNeedMili)+":" + ToDualDigit((int)minutes);
+        float secondsPart = seconds % 60;
+        int minutes = (int)seconds / 60;
+        return ToDualDigit(minutes)+":" + ToDualDigit((int)secondsPart);
     }
     /// <summary>
     /// Drops the seconds part when it is zero. For example, 90 gives "01Min, 30Sec" and 120 gives
@@ -769,13 +768,13 @@ public class GameController : MonoBehaviour
     {
         //Check of one digit to show proper timing intervals
         
-        float minutes = seconds % 60;
-        int IfYouNeedMili = (int)seconds / 60;
-        if ((!ToDualDigit((int)minutes).Equals("00")))
+        float secondsPart = seconds % 60;
+        int minutes = (int)seconds / 60;
+        if ((!ToDualDigit((int)secondsPart).Equals("00")))
         {
-            return ToDualDigit(IfYouNeedMili) + "Min, " + ToDualDigit((int)minutes) + "Sec";
+            return ToDualDigit(minutes) + "Min, " + ToDualDigit((int)secondsPart) + "Sec";
         }
-        return ToDualDigit(IfYouNeedMili) + "Minutes";
+        return ToDualDigit(minutes) + "Minutes";
     }
     /// <summary>
     /// Pads values below 10 with a leading zero. For example, 7 gives "07" and 12 gives "12".
